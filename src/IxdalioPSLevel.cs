@@ -105,7 +105,7 @@ public class IxdalioPSLevel : MonoBehaviour
 	{
 		int minutes = Mathf.FloorToInt (f / 60F);
 		int seconds = Mathf.FloorToInt (f - minutes * 60);
-		float milliseconds = f*100%100;
+		int milliseconds = Mathf.FloorToInt (f*100%100);
 		
 		return System.String.Format ("{0:0}:{1:00}:{2:00}", minutes, seconds, milliseconds);
 	}
