@@ -70,6 +70,10 @@ namespace UnityEngine {
 			return (T) GetComponent(typeof(T));
 		}
 
+		public T[] GetComponents<T> () where T : Component {
+			return comps.OfType<T>().ToArray();
+		}
+
 		public void SetActive ( bool value ) {
 			bool was = activeInHierarchy;
 			self = value;
@@ -189,6 +193,7 @@ namespace UnityEngine {
 
 		public Vector3 right { get { float r = angle * Mathf.Deg2Rad; return new Vector3(Mathf.Cos(r), Mathf.Sin(r), 0); } }
 		public Vector3 up { get { float r = angle * Mathf.Deg2Rad; return new Vector3(-Mathf.Sin(r), Mathf.Cos(r), 0); } }
+		public Vector3 eulerAngles { get { return new Vector3(0, 0, ( angle % 360 + 360 ) % 360); } }
 		public Transform parent { get { return parentT; } }
 		public int childCount { get { return kids.Count; } }
 

@@ -1,7 +1,7 @@
 /*
  * A plain stand-in for the Unity engine, not Unity itself: 2D physics with axis-aligned boxes.
  * Each step moves the dynamic bodies; one that moves into a solid collider without a rigidbody
- * is put back and stopped. Overlapping pairs with a rigidbody get the trigger or collision
+ * is put back and stopped along that axis, and slides to rest on it by friction. Overlapping pairs with a rigidbody get the trigger or collision
  * messages, Enter in the first step and Stay after.
  */
 using System.Collections.Generic;
@@ -63,7 +63,6 @@ namespace UnityEngine {
 		internal static void Step () {
 			float dt = Time.deltaTime;
 			BoxCollider2D[] cols = GameObject.all.SelectMany(g => g.comps).OfType<BoxCollider2D>().Where(Live).ToArray();
-			var blocked = new List<Rigidbody2D>();
 			var contacts = new HashSet<(Collider2D, Collider2D)>();
 			foreach( Rigidbody2D rb in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<Rigidbody2D>().Where(r => ! r.isKinematic).ToList() ) {
 				Vector2 old = rb.position;
@@ -74,15 +73,22 @@ namespace UnityEngine {
 				}
 				rb.force = Vector2.zero;
 				rb.torque = 0;
-				rb.position = old + rb.velocity * dt;
+				// Moves along x, then along y; an axis that runs into a solid collider without a
+				// rigidbody is put back and stopped, and a body resting on one slows by friction.
+				Vector2 move = rb.velocity * dt;
 				BoxCollider2D box = rb.GetComponent<BoxCollider2D>();
-				if( box == null || ! Live(box) || box.isTrigger ) continue;
-				foreach( BoxCollider2D wall in cols.Where(c => ! c.isTrigger && c.rigidbody2D == null && c.Overlaps(box)) ) {
-					contacts.Add((box, wall));
-					if( ! blocked.Contains(rb) ) {
-						blocked.Add(rb);
-						rb.position = old;
-					}
+				bool solid = box && Live(box) && ! box.isTrigger;
+				rb.position = old + new Vector2(move.x, 0);
+				if( solid && Blocked(box, cols, contacts) ) {
+					rb.position = old;
+					rb.velocity.x = 0;
+				}
+				old = rb.position;
+				rb.position = old + new Vector2(0, move.y);
+				if( solid && Blocked(box, cols, contacts) ) {
+					rb.position = old;
+					float friction = 0.4f * -gravity.y * rb.gravityScale * dt, vx = rb.velocity.x;
+					rb.velocity = new Vector2(Mathf.Abs(vx) <= friction ? 0 : vx > 0 ? vx - friction : vx + friction, 0);
 				}
 			}
 			var now = new HashSet<(Collider2D, Collider2D)>();
@@ -103,8 +109,15 @@ namespace UnityEngine {
 				}
 			}
 			touching = now;
-			// Stopped after the messages, so that a Stay message still sees the speed it hit with.
-			foreach( Rigidbody2D rb in blocked ) rb.velocity = Vector2.zero;
+		}
+
+		static bool Blocked ( BoxCollider2D box, BoxCollider2D[] cols, HashSet<(Collider2D, Collider2D)> contacts ) {
+			bool blocked = false;
+			foreach( BoxCollider2D wall in cols.Where(c => ! c.isTrigger && c.rigidbody2D == null && c.Overlaps(box)) ) {
+				contacts.Add((box, wall));
+				blocked = true;
+			}
+			return blocked;
 		}
 
 		static void Send ( Component c, string message, object arg ) {
