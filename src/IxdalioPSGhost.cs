@@ -1,8 +1,8 @@
 /*
  * Replays a recorded run as a ghost, stepping through stored positions and rotations at the
  * recorder's record interval while trailing smoke. StartPlayback starts the self-repeating
- * Playback and EmitSmoke timers, and Clear stops them and hides the ghost. The effect indexes
- * refer to the order of the FX controller's child particle systems.
+ * Playback and EmitSmoke timers, and Clear stops them, drops the recording and hides the ghost.
+ * The effect indexes refer to the order of the FX controller's child particle systems.
  */
 using System.Collections;
 using UnityEngine;
@@ -39,6 +39,7 @@ public class IxdalioPSGhost : MonoBehaviour {
 	
 	public virtual void Clear () {
 		CancelInvoke();
+		ghostPositions = null;
 		// Moves the ghost out of view at y = 100 before hiding it.
 		transform.position = new Vector2( transform.position.x, 100);
 		gameObject.SetActive(false);
