@@ -99,7 +99,7 @@ public static class Scenes {
 		level.timeGoal = timeGoal;
 		level.crashMax = crashMax;
 		Make("Background", 0, 0, null).AddComponent<IxdalioPSBackground>();
-		Box(Make("Ground", 45, -13, null, "Ground"), 120, 2, false);
+		Box(Make("Ground", 40, -13, null, "Ground"), 400, 2, false);
 		Box(Make("Platform", 7, -9.75f, null, "Platform"), 3, 0.5f, false);
 		Pickup("Star", 4, -1.1f);
 		Pickup("Star", 8, -2.1f);
@@ -109,6 +109,7 @@ public static class Scenes {
 		Pickup("Star", 20.5f, -0.85f).transform.SetParent(checkpoint);
 		Box(Make("Wind", 24, 0, null), 3, 30, true).gameObject.AddComponent<IxdalioPSWind>();
 		Bird(Make("Bird", 28.7f, 1, null, "Bird"));
+		Flag("Checkpoint", 41);
 		Flag("Goal", 44);
 	}
 
