@@ -83,7 +83,7 @@ public static class Program {
 			if( particles ) s += string.Format(" particles {0}, {1} emitted", particles.isPlaying ? "playing" : "stopped", particles.particleCount);
 			foreach( AudioSource a in t.gameObject.GetComponents<AudioSource>() )
 				s += string.Format(CultureInfo.InvariantCulture, " audio {0} {1} vol {2:0.00} pitch {3:0.00}{4}", a.clip ? a.clip.name : "none", a.isPlaying ? "playing" : "stopped",
-					a.volume, a.pitch, a.lastOneShot ? ", last one-shot " + a.lastOneShot.name : "");
+					a.volume, a.pitch, a.oneShots.Count > 0 ? ", last one-shot " + a.oneShots.Last().name : "");
 			Console.WriteLine(s);
 		}
 	}

@@ -3,6 +3,8 @@
  * and the UI's Text and Image. Nothing is drawn and no sound is played; each keeps the state a
  * script or a look at the screen asks for.
  */
+using System.Collections.Generic;
+
 namespace UnityEngine {
 
 	public class ParticleSystem : Component {
@@ -51,8 +53,8 @@ namespace UnityEngine {
 		public float volume = 1, pitch = 1;
 		public bool loop;
 		public bool isPlaying { get; private set; }
-		// The stand-in's own record of the last one-shot heard.
-		public AudioClip lastOneShot;
+		// The stand-in's own record of the one-shots heard, in order.
+		public List<AudioClip> oneShots = new List<AudioClip>();
 
 		public void Play () {
 			isPlaying = clip != null;
@@ -63,7 +65,7 @@ namespace UnityEngine {
 		}
 
 		public void PlayOneShot ( AudioClip shot ) {
-			lastOneShot = shot;
+			oneShots.Add(shot);
 		}
 	}
 
