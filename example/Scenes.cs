@@ -109,7 +109,7 @@ public static class Scenes {
 		Pickup("Star", 20.5f, -0.85f).transform.SetParent(checkpoint);
 		Box(Make("Wind", 24, 0, null), 3, 30, true).gameObject.AddComponent<IxdalioPSWind>();
 		Bird(Make("Bird", 28.7f, 1, null, "Bird"));
-		Flag("Checkpoint", 41);
+		Flag("Checkpoint", 42);
 		Flag("Goal", 44);
 	}
 
