@@ -60,10 +60,6 @@ namespace UnityEngine {
 			isPlaying = clip != null;
 		}
 
-		public void Stop () {
-			isPlaying = false;
-		}
-
 		public void PlayOneShot ( AudioClip shot ) {
 			oneShots.Add(shot);
 		}
