@@ -109,8 +109,8 @@ public static class Scenes {
 		Pickup("Star", 20.5f, -0.85f).transform.SetParent(checkpoint);
 		Box(Make("Wind", 24, 0, null), 3, 30, true).gameObject.AddComponent<IxdalioPSWind>();
 		Bird(Make("Bird", 28.7f, 1, null, "Bird"));
-		Flag("Checkpoint", 42);
-		Flag("Goal", 44);
+		Flag("Checkpoint", 35);
+		Flag("Goal", 38);
 	}
 
 	static GameObject Make ( string name, float x, float y, Transform parent, string tag = "Untagged" ) {
@@ -140,7 +140,7 @@ public static class Scenes {
 
 	static Transform Flag ( string tag, float x ) {
 		GameObject g = Make(tag, x, 0, null, tag);
-		Box(g, 1, 30, true);
+		Box(g, 1, 10, true);
 		IxdalioPSCheckpoint checkpoint = g.AddComponent<IxdalioPSCheckpoint>();
 		checkpoint.activeSprite = Art("FlagUp");
 		checkpoint.checkpointSound = Clip(tag + "Sound");

@@ -184,7 +184,7 @@ public class JobTests : World {
 		Assert.True(RunUntil(() => Body.position.Equals(new Vector2(18, 1)), 30));
 		Assert.True(star.gameObject.activeSelf);
 		Engine.Run(0.1f);
-		Body.position = new Vector2(42, 0);
+		Body.position = new Vector2(35, 0);
 		Engine.Frame();
 		Assert.False(star.gameObject.activeSelf);
 	}
@@ -202,7 +202,7 @@ public class JobTests : World {
 		Assert.Equal("0 / 1", Game.completeScreenCrashText.text);
 		Assert.Equal("3 / 3", Game.completeScreenAllText.text);
 		AllGold(Game.starTimeGoal, Game.starStarGoal, Game.starCrashGoal, Game.starAllGoal);
-		Assert.Equal(new[] { 4, 3, 1, 1 }, new[] { "time", "stars", "crash", "all" }.Select(k => PlayerPrefs.GetInt("level_1_" + k)));
+		Assert.Equal(new[] { 3, 3, 1, 1 }, new[] { "time", "stars", "crash", "all" }.Select(k => PlayerPrefs.GetInt("level_1_" + k)));
 		int emitted = Effect(4).particleCount;
 		Engine.Run(1);
 		Assert.Equal(emitted + 2, Effect(4).particleCount);
