@@ -73,8 +73,7 @@ public static class Scenes {
 
 		GameObject plane = Make("Plane", 0, 0, null, "Player");
 		Rigidbody2D rb = plane.AddComponent<Rigidbody2D>();
-		// Unity steps physics every 0.02 s and these frames are 0.01 s: half the mass gives the
-		// scripts' per-step forces the same effect.
+		// Mass and drag as a scene would set them: light enough that holding Jump climbs.
 		rb.mass = 0.35f;
 		rb.drag = 3;
 		rb.gravityScale = 0;

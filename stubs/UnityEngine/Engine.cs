@@ -64,9 +64,10 @@ namespace UnityEngine {
 			Input.down = Input.up = false;
 			if( levelToLoad != null ) {
 				foreach( GameObject g in GameObject.all.Where(g => g.transform.parentT == null && ! g.keep).ToList() ) g.Kill();
-				string level = levelToLoad;
+				System.Action build;
+				if( scenes.TryGetValue(levelToLoad, out build) ) build();
+				else System.Console.Error.WriteLine("Level '" + levelToLoad + "' couldn't be loaded: no scene of that name");
 				levelToLoad = null;
-				scenes[level]();
 			}
 		}
 

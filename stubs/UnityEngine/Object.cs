@@ -149,7 +149,8 @@ namespace UnityEngine {
 			try {
 				m.Invoke(this, arg == null ? null : new[] { arg });
 			} catch( TargetInvocationException e ) {
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				// As in Unity, a script's exception is logged and the frame goes on.
+				System.Console.Error.WriteLine(e.InnerException);
 			}
 		}
 
