@@ -97,6 +97,8 @@ public static class Scenes {
 		IxdalioPSLevel level = Make("Level", 0, 0, null).AddComponent<IxdalioPSLevel>();
 		level.timeGoal = timeGoal;
 		level.crashMax = crashMax;
+		// Each scene holds a camera; the menu's stays and this copy destroys itself.
+		Make("Camera", 0, 0, null).AddComponent<IxdalioPSCamera>();
 		Make("Background", 0, 0, null).AddComponent<IxdalioPSBackground>();
 		Box(Make("Ground", 40, -13, null, "Ground"), 400, 2, false);
 		Box(Make("Platform", 7, -9.75f, null, "Platform"), 3, 0.5f, false);
