@@ -346,7 +346,8 @@ public class IxdalioPSPlayer : MonoBehaviour
 		FX.Play (0, cacheRB.position);
 		
 		//record to recorder
-		recorder.SetDeathTime ();
+		if (recorder)
+			recorder.SetDeathTime ();
 
 		// remove current checkpoint stars
 		if (game)
@@ -382,7 +383,8 @@ public class IxdalioPSPlayer : MonoBehaviour
 		cam.follow = transform;
 		cam.StartPosition (cacheRB.position);
 
-		recorder.Clear ();
+		if (recorder)
+			recorder.Clear ();
 	}
 	
 	//resets values to checkpoint or start values
@@ -414,7 +416,8 @@ public class IxdalioPSPlayer : MonoBehaviour
 		smokePS.Stop ();
 		
 		// tell recorder to stop recording this time
-		recorder.StopRecord ();
+		if (recorder)
+			recorder.StopRecord ();
 		
 		// reset life and force
 		life = 1;

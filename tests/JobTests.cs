@@ -148,8 +148,13 @@ public class JobTests : World {
 		string time = Game.UITimeNumbersText.text;
 		Assert.True(RunUntil(() => Body.position.Equals(Vector2.zero), 30));
 		Assert.Equal(time, Game.UITimeNumbersText.text);
+		// A scene without a ghost recorder crashes and respawns the same way.
+		Plane.recorder = null;
+		Assert.True(RunUntil(() => { Dive(); return Plane.engineOn; }, 30));
+		Assert.True(RunUntil(() => ! Plane.engineOn, 5));
+		Assert.True(RunUntil(() => Body.position.Equals(Vector2.zero), 30));
 		Plane.Goal();
-		Assert.Equal(2, PlayerPrefs.GetInt("currentLevel_0_crash"));
+		Assert.Equal(3, PlayerPrefs.GetInt("currentLevel_0_crash"));
 	}
 
 	[Fact]
