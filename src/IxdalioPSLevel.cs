@@ -92,7 +92,7 @@ public class IxdalioPSLevel : MonoBehaviour
 	
 	public void TimeLevel ()
 	{
-		levelTimer += timerUpdate;
+		levelTimer = Time.time - timerStart;
 
 		//timer
 		niceTime = NiceTime (levelTimer);
@@ -117,6 +117,7 @@ public class IxdalioPSLevel : MonoBehaviour
 	
 	public void StartTimer ()
 	{
+		timerStart = Time.time - levelTimer;
 		Invoke ("TimeLevel", timerUpdate);
 	}
 
@@ -128,6 +129,8 @@ public class IxdalioPSLevel : MonoBehaviour
 	}
 	
 	private float timerUpdate = 0.01F;
+	// game time at which the timer would have read zero
+	private float timerStart;
 	
 	public void Goal ()
 	{

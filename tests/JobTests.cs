@@ -111,6 +111,10 @@ public class JobTests : World {
 		Engine.Press();
 		Engine.Run(1.5f);
 		Assert.Matches("^0:01:4[89]$", Game.UITimeNumbersText.text);
+		// Frames of 0.02 s of game time: the timer still keeps game time.
+		Time.timeScale = 2;
+		Engine.Run(0.5f);
+		Assert.Matches("^0:02:4[89]$", Game.UITimeNumbersText.text);
 	}
 
 	[Fact]
