@@ -210,9 +210,8 @@ public class IxdalioPSGameController : MonoBehaviour {
 	public virtual void GetLevelStarCount () {
 		var maxLvl =  PlayerPrefs.GetInt("MaxLvl");
 		var tempCounter = 0;
-		// Sums saved stars for levels 0 up to MaxLvl minus one; with MaxLvl 3 that is levels 0, 1
-		// and 2.
-		for( int i = 0; i < maxLvl; ++i) {
+		// Sums saved stars for levels 0 up to MaxLvl; with MaxLvl 3 that is levels 0, 1, 2 and 3.
+		for( int i = 0; i <= maxLvl; ++i) {
 			tempCounter += PlayerPrefs.GetInt("level_" + i + "_levelStars");
 		}
 		allStarCounter = tempCounter;

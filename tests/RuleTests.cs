@@ -31,13 +31,13 @@ public class RuleTests : World {
 	}
 
 	[Fact]
-	public void GetLevelStarCount_SumsOnlyTheLevelsBelowMaxLvl () {
+	public void GetLevelStarCount_SumsTheLevelsUpToMaxLvl () {
 		PlayerPrefs.SetInt("level_0_levelStars", 1);
 		PlayerPrefs.SetInt("level_1_levelStars", 2);
 		PlayerPrefs.SetInt("level_2_levelStars", 4);
 		PlayerPrefs.SetInt("MaxLvl", 2);
 		Game.GetLevelStarCount();
-		Assert.Equal(3, Game.allStarCounter);
+		Assert.Equal(7, Game.allStarCounter);
 	}
 
 	[Fact]
