@@ -58,6 +58,7 @@ public class IxdalioPSBird : MonoBehaviour {
 	public virtual void Reset () {
 		if( flapping) {
 			flapping = false;
+			lerpCounter = 0;
 			// Cancels both the flight timer and the five-second hide timer.
 			CancelInvoke();
 			cAnim.Play("Idle", 0, Random.Range(0, 1.0f) );
