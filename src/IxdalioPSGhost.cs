@@ -51,6 +51,7 @@ public class IxdalioPSGhost : MonoBehaviour {
 			gameObject.SetActive(true);
 			playbackCounter = 0;
 			CancelInvoke( "Playback" );
+			CancelInvoke( "EmitSmoke" );
 			Invoke( "Playback", recorder.recordSpeed );
 			if( smokeEmitEverySecond > 0)
 				Invoke( "EmitSmoke", smokeEmitEverySecond );
