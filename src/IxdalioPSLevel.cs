@@ -137,12 +137,13 @@ public class IxdalioPSLevel : MonoBehaviour
 		StopTimer ();
 		
 		// load last level data
-		float lastLevelTime = PlayerPrefs.GetInt ("level_" + game.currentLvl + "_time");
+		float lastLevelTime = PlayerPrefs.GetFloat ("level_" + game.currentLvl + "_bestTime", PlayerPrefs.GetInt ("level_" + game.currentLvl + "_time"));
 
 		// record to level stats
 		if (lastLevelTime > levelTimer || lastLevelTime == 0)
 		{
 			PlayerPrefs.SetInt ("level_" + game.currentLvl + "_time", (int) levelTimer);
+			PlayerPrefs.SetFloat ("level_" + game.currentLvl + "_bestTime", levelTimer);
 			PlayerPrefs.SetInt ("level_" + game.currentLvl + "_timeGoal", (int) timeGoal);
 			PlayerPrefs.SetString ("level_" + game.currentLvl + "_niceTime", niceTime);
 			recordTime = true;

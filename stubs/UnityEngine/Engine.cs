@@ -165,6 +165,16 @@ namespace UnityEngine {
 			Save();
 		}
 
+		public static float GetFloat ( string key, float defaultValue ) {
+			string v;
+			return Prefs.TryGetValue(key, out v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+		}
+
+		public static void SetFloat ( string key, float value ) {
+			Prefs[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+			Save();
+		}
+
 		public static string GetString ( string key ) {
 			return GetString(key, "");
 		}
