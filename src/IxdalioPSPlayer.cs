@@ -6,7 +6,7 @@ using UnityEngine;
 [System.Serializable]
 public class IxdalioPSPlayer : MonoBehaviour
 {
-	private bool trust;
+	private bool thrust;
 	private bool loop;
 	private float dropCounter;
 	private float thrustCounter;
@@ -163,7 +163,7 @@ public class IxdalioPSPlayer : MonoBehaviour
 			{
 				if (game && game.mode == "Game" || !game)
 				{
-					trust = true;
+					thrust = true;
 					
 					if (!(life <= 0) && !engineOn)
 					{
@@ -187,7 +187,7 @@ public class IxdalioPSPlayer : MonoBehaviour
 		}
 		if (Input.GetButtonUp ("Jump") || Input.GetMouseButtonUp (0))
 		{
-			trust = false;
+			thrust = false;
 		}
 	}
 	
@@ -200,7 +200,7 @@ public class IxdalioPSPlayer : MonoBehaviour
 			float mod = Mathf.Sin (Time.time * 50) * 0.5F;
 			
 			// maximum flight height
-			if (trust && !(cacheRB.position.y >= maxFlightHeight))
+			if (thrust && !(cacheRB.position.y >= maxFlightHeight))
 			{
 				Throttle ();
 				
