@@ -105,9 +105,9 @@ public class IxdalioPSLevel : MonoBehaviour
 	{
 		int minutes = Mathf.FloorToInt (f / 60F);
 		int seconds = Mathf.FloorToInt (f - minutes * 60);
-		int milliseconds = Mathf.FloorToInt (f*100%100);
+		int hundredths = Mathf.FloorToInt (f*100%100);
 		
-		return System.String.Format ("{0:0}:{1:00}:{2:00}", minutes, seconds, milliseconds);
+		return System.String.Format ("{0:0}:{1:00}:{2:00}", minutes, seconds, hundredths);
 	}
 	
 	public void StopTimer ()
