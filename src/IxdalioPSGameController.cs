@@ -229,10 +229,10 @@ public class IxdalioPSGameController : MonoBehaviour {
 			index = 0;
 		}
 		bool[] starGoals = new bool[4];
-		var niceTime =  PlayerPrefs.GetInt(preFix + index +"_time");
+		var time =  PlayerPrefs.GetInt(preFix + index +"_time");
 		var timeGoal =  PlayerPrefs.GetInt("level_" + _lvl +"_timeGoal");
 		// The time must be strictly under the goal; an equal time misses the star.
-		if( niceTime < timeGoal ) starGoals[0] = true;
+		if( time < timeGoal ) starGoals[0] = true;
 		var stars =  PlayerPrefs.GetInt( preFix + index + "_stars");
 		var starMax =  PlayerPrefs.GetInt( "level_" + _lvl + "_starMax");
 		// A level with no saved star maximum never awards this star.
