@@ -456,7 +456,7 @@ public class IxdalioPSPlayer : MonoBehaviour
 		
 			if (col.transform.CompareTag ("Pickup"))
 			{
-				IxdalioPSPickup pickup = (IxdalioPSPickup) col.transform.GetComponent (typeof (IxdalioPSPickup)) as IxdalioPSPickup;
+				IxdalioPSPickup pickup = (IxdalioPSPickup) col.transform.GetComponent (typeof (IxdalioPSPickup));
 				
 				//remove it from the scene
 				pickup.PickMeUp ();

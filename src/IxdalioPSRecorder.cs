@@ -104,7 +104,7 @@ public class IxdalioPSRecorder : MonoBehaviour
 	public void SetDeathTime ()
 	{				
 		//ghost container is the target of transform
-		IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (ghostCounter).GetComponent (typeof (IxdalioPSGhost)) as IxdalioPSGhost;
+		IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (ghostCounter).GetComponent (typeof (IxdalioPSGhost));
 		
 		g.deathTime = positions.Count;
 	}
@@ -121,7 +121,7 @@ public class IxdalioPSRecorder : MonoBehaviour
 		// ghost container and it's childs
 		for (int i = 0 ; i < ghostPlaneContainer.childCount ; i ++)
 		{
-			IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (i).GetComponent (typeof (IxdalioPSGhost)) as IxdalioPSGhost;
+			IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (i).GetComponent (typeof (IxdalioPSGhost));
 			
 			// stop its rutine and clear its arrays
 			g.Clear ();
@@ -152,7 +152,7 @@ public class IxdalioPSRecorder : MonoBehaviour
 		{	
 			for (int i = 0 ; i < ghostPlaneContainer.childCount ; i ++)
 			{
-				IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (i).GetComponent (typeof (IxdalioPSGhost)) as IxdalioPSGhost;
+				IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (i).GetComponent (typeof (IxdalioPSGhost));
 				
 				g.StartPlayback ();
 				
@@ -169,7 +169,7 @@ public class IxdalioPSRecorder : MonoBehaviour
 			recordOn = false;
 			
 			// passing references
-			IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (ghostCounter).GetComponent (typeof (IxdalioPSGhost)) as IxdalioPSGhost;
+			IxdalioPSGhost g = (IxdalioPSGhost) ghostPlaneContainer.GetChild (ghostCounter).GetComponent (typeof (IxdalioPSGhost));
 			
 			g.ghostPositions = new ArrayList (positions);
 			g.ghostRotations = new ArrayList (rotations);
