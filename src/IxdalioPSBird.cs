@@ -71,19 +71,18 @@ public class IxdalioPSBird : MonoBehaviour {
 	public virtual void FlapAway () {
 		// Ramps up by 0.035 per tick, so the bird reaches full speed after about 29 ticks.
 		lerpCounter = Mathf.Clamp01( lerpCounter + 0.035f );
-		Vector3 pos = transform.right * 0.007f * speed * lerpCounter;
-		Vector2 posV2 = new Vector2( pos.x, pos.y );
+		Vector2 pos = transform.right * 0.007f * speed * lerpCounter;
 		float rotAngle;
 		if( goRight) {
 			// At speed 6 the bird tilts 0.84 degrees per tick, up to 75; the left branch mirrors
 			// this.
 			rotAngle = cacheRB.rotation + 0.14f * speed;
 			cacheRB.rotation = Mathf.Clamp( rotAngle, 0, 75);
-			cacheRB.position = cacheRB.position + posV2;
+			cacheRB.position = cacheRB.position + pos;
 		} else {
 			rotAngle = cacheRB.rotation - 0.14f * speed;
 			cacheRB.rotation = Mathf.Clamp( rotAngle, -75, 0);
-			cacheRB.position = cacheRB.position - posV2;
+			cacheRB.position = cacheRB.position - pos;
 		}
 		// Re-arms itself, so the flight continues until AutoStopFlap or Reset cancels it.
 		Invoke("FlapAway" , 0.01f);
