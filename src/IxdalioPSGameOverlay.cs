@@ -45,8 +45,7 @@ public class IxdalioPSGameOverlay : MonoBehaviour	{
 	}
 	
 	public virtual void ChangeColorAlpha ( float a ) {
-		Color tempCol;
-		tempCol = fadeImage.color;
+		Color tempCol = fadeImage.color;
 		tempCol.a = a;
 		fadeImage.color = tempCol;
 	}
