@@ -1,5 +1,5 @@
 /*
- * One test for each job of the game (J1 to J14), played through the example's scenes.
+ * One test for each job of the game, played through the example's scenes.
  */
 using System.Linq;
 using UnityEngine;
@@ -15,7 +15,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J01_StartOpensOnTheStartScreenWithMenuMusicAndADimOverlay () {
+	public void StartOpensOnTheStartScreenWithMenuMusicAndADimOverlay () {
 		Engine.Run(0.5f);
 		Assert.Equal("Start", Game.mode);
 		Assert.True(Game.startScreen.gameObject.activeSelf);
@@ -27,7 +27,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J02_EachModeShowsItsOwnScreens () {
+	public void EachModeShowsItsOwnScreens () {
 		Game.Mode("Select");
 		Assert.True(Game.selectScreen.gameObject.activeSelf);
 		Assert.False(Game.startScreen.gameObject.activeSelf);
@@ -47,7 +47,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J03_LevelSelectShowsBestRunsAndUnlocksLevelsByStars () {
+	public void LevelSelectShowsBestRunsAndUnlocksLevelsByStars () {
 		Game.Mode("Select");
 		Engine.Run(0.1f);
 		IxdalioPSLevelButton one = All<IxdalioPSLevelButton>()[0], two = All<IxdalioPSLevelButton>()[1];
@@ -74,7 +74,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J04_LoadingReplacesTheLevelAndKeepsThePersistentObjects () {
+	public void LoadingReplacesTheLevelAndKeepsThePersistentObjects () {
 		IxdalioPSCamera cam = IxdalioPSCamera.instance;
 		IxdalioPSPlayer plane = Plane;
 		Game.Mode("Select");
@@ -102,7 +102,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J05_HudShowsTheGoalTheRunningTimerAndTheStars () {
+	public void HudShowsTheGoalTheRunningTimerAndTheStars () {
 		Load(1);
 		Assert.Equal("/ 0:20:00", Game.UITimeGoalNumbersText.text);
 		Assert.Equal("0 / 3", Game.UIStarNumberText.text);
@@ -118,7 +118,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J06_HoldingClimbsReleasingDivesAndTheCameraFollows () {
+	public void HoldingClimbsReleasingDivesAndTheCameraFollows () {
 		Load(1);
 		Engine.Press();
 		Engine.Frame();
@@ -140,7 +140,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J07_TheGroundCrashesThePlaneAndItRespawnsOnceAtRest () {
+	public void TheGroundCrashesThePlaneAndItRespawnsOnceAtRest () {
 		Load(1);
 		Dive();
 		Assert.True(RunUntil(() => Body.rotation > 10, 3));
@@ -162,7 +162,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J08_StarsCountAndTheSpeedPickupPushesThePlane () {
+	public void StarsCountAndTheSpeedPickupPushesThePlane () {
 		Load(1);
 		IxdalioPSPickup speed = All<IxdalioPSPickup>().First(p => p.type == "Speed");
 		Fly(2);
@@ -177,7 +177,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J09_CheckpointsActivateAndRespawnResetsTheirChildren () {
+	public void CheckpointsActivateAndRespawnResetsTheirChildren () {
 		Load(1);
 		Fly(3);
 		IxdalioPSCheckpoint checkpoint = All<IxdalioPSCheckpoint>()[0];
@@ -199,7 +199,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J10_TheGoalSavesTheRunAndShowsTheResults () {
+	public void TheGoalSavesTheRunAndShowsTheResults () {
 		Load(1);
 		Fly(9);
 		Assert.False(Plane.engineOn);
@@ -218,7 +218,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J11_BirdsFlapAwayHideAndReturnToTheirPerch () {
+	public void BirdsFlapAwayHideAndReturnToTheirPerch () {
 		Load(1);
 		Fly(3);
 		Dive();
@@ -237,7 +237,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J12_WindPushesThePlaneAlongTheZonesUp () {
+	public void WindPushesThePlaneAlongTheZonesUp () {
 		Load(1);
 		Body.position = new Vector2(24, 0);
 		Engine.Run(0.5f);
@@ -246,7 +246,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J13_TheGhostReplaysTheRunUntilTheLevelRestarts () {
+	public void TheGhostReplaysTheRunUntilTheLevelRestarts () {
 		Load(1);
 		Dive();
 		Assert.True(RunUntil(() => ! Plane.engineOn, 5));
@@ -272,7 +272,7 @@ public class JobTests : World {
 	}
 
 	[Fact]
-	public void J14_SoundPlaysEffectsAsAskedAndLeavesTheRunningTrack () {
+	public void SoundPlaysEffectsAsAskedAndLeavesTheRunningTrack () {
 		SoundController sound = SoundController.instance;
 		sound.Play(Plane.hitSound, 0.5f, 1.2f);
 		Assert.Same(Plane.hitSound, Effects.oneShots.Last());
